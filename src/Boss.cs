@@ -68,7 +68,7 @@ public class Boss : MonoBehaviour
     private int bossAdjustingCounter;
 
     /// <summary>
-    /// In Estimation mode this excludes the current shape, because drawn shapes are removed from
+    /// In Story mode this excludes the current shape, because drawn shapes are removed from
     /// the list.
     /// </summary>
     public int AvailableShapes
@@ -92,9 +92,9 @@ public class Boss : MonoBehaviour
         InitialPosition = transform.position;
         availableShapes = new List<int>();
 
-        // Index 0 is never drawn. With 11 sprites, Estimation gets 1 to 9 and keeps 10 for the
+        // Index 0 is never drawn. With 11 sprites, Story gets 1 to 9 and keeps 10 for the
         // last shape, while Battle gets 1 to 10.
-        if (ApplicationModel.PlayingMode == PlayingMode.Estimation)
+        if (ApplicationModel.PlayingMode == PlayingMode.Story)
         {
             for (int i = 1; i < bossNumberShapes.Length - 1; i++)
             {
@@ -378,11 +378,11 @@ public class Boss : MonoBehaviour
 
         if (availableShapes.Count > 0)
         {
-            // Estimation removes the drawn shape so none repeats. Battle never removes any, so its
+            // Story removes the drawn shape so none repeats. Battle never removes any, so its
             // list never shrinks.
             int randomShapeIndex = UnityEngine.Random.Range(0, availableShapes.Count);
             CurrentNumberShape = availableShapes[randomShapeIndex];
-            if (ApplicationModel.PlayingMode == PlayingMode.Estimation)
+            if (ApplicationModel.PlayingMode == PlayingMode.Story)
             {
                 availableShapes.RemoveAt(randomShapeIndex);
             }

@@ -10,7 +10,7 @@ public class DanceStepButtonController : MonoBehaviour
     public void OnClickingDanceStep()
     {
         // Other button types ignore clicks.
-        if (buttonType == ButtonType.DanceInformative)
+        if (buttonType == ButtonType.PossibleAnswer)
         {
             // The answer is matched by the displayed sprite's instance ID, so options must
             // reference the same Sprite assets as the pattern, not duplicates.

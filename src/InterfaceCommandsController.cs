@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 
 public class InterfaceCommandsController : MonoBehaviour
 {
-    public static InterfaceCommand currentGlobalInterfaceCommand = InterfaceCommand.None;
+    public static InterfaceCommand currentGlobalInterfaceCommand = InterfaceCommand.NoCommand;
 
     public InterfaceCommand interfaceCommand;
 

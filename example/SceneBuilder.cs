@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Builds scene objects in code, as the scene files would hold them. Art is blank: sprites and
+/// clips are placeholders named for what they show.
+/// </summary>
+public static class SceneBuilder
+{
+    static readonly Dictionary<string, Sprite> sprites = new Dictionary<string, Sprite>();
+
+    /// <summary>One sprite per name, shared by every scene, as an imported asset is.</summary>
+    public static Sprite Sprite(string name)
+    {
+        if (!sprites.TryGetValue(name, out Sprite sprite))
+        {
+            sprite = new Sprite(name);
+            sprites[name] = sprite;
+        }
+        return sprite;
+    }
+
+    public static GameObject Object(string name, GameObject parent = null, bool active = true)
+    {
+        var gameObject = new GameObject(name);
+        if (parent != null)
+        {
+            gameObject.transform.SetParent(parent.transform);
+        }
+        gameObject.SetActive(active);
+        return gameObject;
+    }
+
+    public static T Add<T>(GameObject gameObject, Action<T> setup = null) where T : Component, new()
+    {
+        T component = gameObject.AddComponent<T>();
+        setup?.Invoke(component);
+        return component;
+    }
+
+    public static Image Image(string name, GameObject parent, string sprite = null, bool active = true)
+    {
+        return Add<Image>(Object(name, parent, active), image => image.sprite = sprite == null ? null : Sprite(sprite));
+    }
+
+    public static Text Text(string name, GameObject parent, string text = "", bool active = true)
+    {
+        return Add<Text>(Object(name, parent, active), t => t.text = text);
+    }
+
+    /// <summary>A button with its own Image, pressing which calls onClick.</summary>
+    public static Button Button(string name, GameObject parent, Action onClick, string sprite = null, bool active = true)
+    {
+        Image image = Image(name, parent, sprite, active);
+        Button button = Add<Button>(image.gameObject);
+        button.onClick.AddListener(onClick);
+        return button;
+    }
+
+    /// <summary>A prefab: an inactive object kept aside for Instantiate.</summary>
+    public static GameObject Prefab(string name)
+    {
+        return Object(name, null, false);
+    }
+
+    public static Color Rgb(float r, float g, float b)
+    {
+        return new Color(r, g, b);
+    }
+}
