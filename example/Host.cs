@@ -21,10 +21,10 @@ public static class Host
 
         Engine.AddScene("StartMenu", MenuScenes.BuildStartMenu);
         Engine.AddScene("LevelsMenu", MenuScenes.BuildLevelsMenu);
-        Engine.AddScene("Patterns", () => { });
-        Engine.AddScene("Subitizing", () => { });
-        Engine.AddScene("NumberMatches", () => { });
-        Engine.AddScene("Estimation", () => { });
+        Engine.AddScene("Patterns", PatternsScene.Build);
+        Engine.AddScene("Subitizing", SubitizingScene.Build);
+        Engine.AddScene("NumberMatches", NumberMatchesScene.Build);
+        Engine.AddScene("Estimation", EstimationScene.Build);
 
         SceneManager.LoadScene(0);
         Engine.Frame();
