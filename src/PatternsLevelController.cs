@@ -342,6 +342,7 @@ public class PatternsLevelController : MonoBehaviour
                 break;
         }
         interfaceCommandToExecute = InterfaceCommand.NoCommand;
+        InterfaceCommandsController.currentGlobalInterfaceCommand = InterfaceCommand.NoCommand;
     }
 
 
