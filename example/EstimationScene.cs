@@ -146,14 +146,7 @@ public static class EstimationScene
         Text("GameOverText", gameOverPanel, "Game over");
         GameObject levelPassedPanel = Image("LevelPassedPanel", canvas, "Matt cheering over the broken boss").gameObject;
         Text("LevelPassedText", levelPassedPanel, "The boss is beaten!");
-        StarsRatingComponent stars = Add<StarsRatingComponent>(Image("Stars", levelPassedPanel, "0 stars").gameObject, s =>
-        {
-            s.levelID = 4;
-            s.zeroStarsSprite = Sprite("0 stars");
-            s.oneStarSprite = Sprite("1 star");
-            s.twoStarsSprite = Sprite("2 stars");
-            s.threeStarsSprite = Sprite("3 stars");
-        });
+        StarsRatingComponent stars = StarsRating(levelPassedPanel, 4);
 
         Add<EstimationLevelController>(Object("LevelController"), c =>
         {

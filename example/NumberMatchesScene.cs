@@ -62,7 +62,7 @@ public static class NumberMatchesScene
         controller.pointsTracker = pointsTracker;
 
         GameObject interfaceButtons = Object("InterfaceCommandsButtons", canvas);
-        Command("Pause", interfaceButtons, InterfaceCommand.PauseLevel, "pause button");
+        CommandButton("Pause", interfaceButtons, InterfaceCommand.PauseLevel, "pause button");
         controller.interfaceCommandsButtons = interfaceButtons;
 
         // The door video plays over everything when the level ends; its panel shows afterwards.
@@ -70,21 +70,14 @@ public static class NumberMatchesScene
         controller.videoPlayer = Add<VideoPlayer>(Object("DoorVideoPlayer", canvas), v => v.clip = new VideoClip("temple door opening", 3));
 
         controller.pausedMenuPanel = Panel("PausePanel", canvas, "Paused");
-        Command("Resume", controller.pausedMenuPanel.gameObject, InterfaceCommand.PlayBackLevel, "resume button");
+        CommandButton("Resume", controller.pausedMenuPanel.gameObject, InterfaceCommand.PlayBackLevel, "resume button");
         controller.gameOverPanel = Panel("GameOverPanel", canvas, "Game over: Matt is out of faces");
         controller.levelPassedPanel = Panel("LevelPassedPanel", canvas, "Level passed: the temple door is open!");
-        controller.starsRatingComponent = Add<StarsRatingComponent>(Image("Stars", controller.levelPassedPanel.gameObject, null, false).gameObject, s =>
-        {
-            s.levelID = 3;
-            s.zeroStarsSprite = Sprite("0 stars");
-            s.oneStarSprite = Sprite("1 star");
-            s.twoStarsSprite = Sprite("2 stars");
-            s.threeStarsSprite = Sprite("3 stars");
-        }).gameObject;
+        controller.starsRatingComponent = StarsRating(controller.levelPassedPanel.gameObject, 3, false).gameObject;
         foreach (Image panel in new[] { controller.pausedMenuPanel, controller.gameOverPanel, controller.levelPassedPanel })
         {
-            Command("Restart", panel.gameObject, InterfaceCommand.Restart, "restart button");
-            Command("Exit", panel.gameObject, InterfaceCommand.ExitLevel, "exit door button");
+            CommandButton("Restart", panel.gameObject, InterfaceCommand.Restart, "restart button");
+            CommandButton("Exit", panel.gameObject, InterfaceCommand.ExitLevel, "exit door button");
         }
 
         // Music and sound effects.
@@ -125,13 +118,6 @@ public static class NumberMatchesScene
         Image panel = Image(name, canvas, "stone panel", false);
         Text(name + "Text", panel.gameObject, text);
         return panel;
-    }
-
-    static void Command(string name, GameObject parent, InterfaceCommand command, string sprite)
-    {
-        InterfaceCommandsController commands = null;
-        Button button = Button(name, parent, () => commands.OnInterfaceCommandsButtonClick(), sprite);
-        commands = Add<InterfaceCommandsController>(button.gameObject, c => c.interfaceCommand = command);
     }
 
     static AudioClip[] Clips(string name, int count)

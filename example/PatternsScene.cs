@@ -82,25 +82,18 @@ public static class PatternsScene
         }
         Add<SOPattern>(pattern, s => s.patternButtonsArray = answers);
 
-        Command("Pause", canvas, InterfaceCommand.PauseLevel);
+        CommandButton("Pause", canvas, InterfaceCommand.PauseLevel, "pause button");
 
         Image pausePanel = Panel("PausePanel", canvas, "pause menu", "Paused");
-        Command("Resume", pausePanel.gameObject, InterfaceCommand.PlayBackLevel);
+        CommandButton("Resume", pausePanel.gameObject, InterfaceCommand.PlayBackLevel, "resume button");
         Image levelPassedPanel = Panel("LevelPassedPanel", canvas, "level passed confetti", null);
         Text winText = Text("WinText", levelPassedPanel.gameObject, "Matt wins the dance battle!");
-        StarsRatingComponent stars = Add<StarsRatingComponent>(Image("Stars", levelPassedPanel.gameObject).gameObject, s =>
-        {
-            s.levelID = 1;
-            s.zeroStarsSprite = Sprite("0 stars");
-            s.oneStarSprite = Sprite("1 star");
-            s.twoStarsSprite = Sprite("2 stars");
-            s.threeStarsSprite = Sprite("3 stars");
-        });
+        StarsRatingComponent stars = StarsRating(levelPassedPanel.gameObject, 1);
         Image gameOverPanel = Panel("GameOverPanel", canvas, "game over", "Game over");
         foreach (Image panel in new[] { pausePanel, levelPassedPanel, gameOverPanel })
         {
-            Command("Restart", panel.gameObject, InterfaceCommand.Restart);
-            Command("Exit", panel.gameObject, InterfaceCommand.ExitLevel);
+            CommandButton("Restart", panel.gameObject, InterfaceCommand.Restart, "restart button");
+            CommandButton("Exit", panel.gameObject, InterfaceCommand.ExitLevel, "exit button");
         }
 
         // The level's controller, with the music and sound effects on the same object.
@@ -179,13 +172,6 @@ public static class PatternsScene
         Button button = Button(name, parent, () => step.OnClickingDanceStep(), sprite);
         step = Add<DanceStepButtonController>(button.gameObject, s => s.buttonType = type);
         return button;
-    }
-
-    static void Command(string name, GameObject parent, InterfaceCommand command)
-    {
-        InterfaceCommandsController commands = null;
-        Button button = Button(name, parent, () => commands.OnInterfaceCommandsButtonClick(), name.ToLower() + " button");
-        commands = Add<InterfaceCommandsController>(button.gameObject, c => c.interfaceCommand = command);
     }
 
     /// <summary>A panel, hidden until the level shows it, with its title.</summary>

@@ -59,6 +59,29 @@ public static class SceneBuilder
         return button;
     }
 
+    /// <summary>A button that issues an interface command, as the levels read it.</summary>
+    public static Button CommandButton(string name, GameObject parent, InterfaceCommand command, string sprite)
+    {
+        Image image = Image(name, parent, sprite);
+        InterfaceCommandsController commands = Add<InterfaceCommandsController>(image.gameObject, c => c.interfaceCommand = command);
+        Button button = Add<Button>(image.gameObject);
+        button.onClick.AddListener(commands.OnInterfaceCommandsButtonClick);
+        return button;
+    }
+
+    /// <summary>A level's stars rating, with the star sprites the levels menu shows.</summary>
+    public static StarsRatingComponent StarsRating(GameObject parent, int levelID, bool active = true)
+    {
+        return Add<StarsRatingComponent>(Image("Stars", parent, "0 stars", active).gameObject, s =>
+        {
+            s.levelID = levelID;
+            s.zeroStarsSprite = Sprite("0 stars");
+            s.oneStarSprite = Sprite("1 star");
+            s.twoStarsSprite = Sprite("2 stars");
+            s.threeStarsSprite = Sprite("3 stars");
+        });
+    }
+
     /// <summary>A prefab: an inactive object kept aside for Instantiate.</summary>
     public static GameObject Prefab(string name)
     {

@@ -60,8 +60,8 @@ public static class SubitizingScene
         controller.sadMattBattleMode = Image("SadMattGameOver", canvas, "sad matt on the ground").gameObject;
         controller.gameOverText = Text("GameOverText", canvas, "Game over", false);
         controller.playButton = Button("PlayButton", canvas, controller.RestartGame, "play button").gameObject;
-        controller.gameOverRestartButton = CommandButton("GameOverRestart", canvas, InterfaceCommand.Restart, "restart button");
-        controller.gameOverHomeButton = CommandButton("GameOverHome", canvas, InterfaceCommand.ExitLevel, "home button");
+        controller.gameOverRestartButton = CommandButton("GameOverRestart", canvas, InterfaceCommand.Restart, "restart button").gameObject;
+        controller.gameOverHomeButton = CommandButton("GameOverHome", canvas, InterfaceCommand.ExitLevel, "home button").gameObject;
 
         // Battle mode's scores.
         GameObject pointsUI = Image("PointsBoard", canvas, "points board").gameObject;
@@ -74,15 +74,7 @@ public static class SubitizingScene
             p.bestScoreText = Text("BestScore", pointsUI, "00000");
         });
 
-        StarsRatingComponent stars = Add<StarsRatingComponent>(Image("Stars", canvas, "0 stars", false).gameObject, s =>
-        {
-            s.levelID = 2;
-            s.zeroStarsSprite = Sprite("0 stars");
-            s.oneStarSprite = Sprite("1 star");
-            s.twoStarsSprite = Sprite("2 stars");
-            s.threeStarsSprite = Sprite("3 stars");
-        });
-        controller.starsRatingComponent = stars.gameObject;
+        controller.starsRatingComponent = StarsRating(canvas, 2, false).gameObject;
 
         controller.putAPieceComic = Assets.Comic("put a piece of the bridge comic", 2, 1f);
         controller.reachOtherCliffComic = Assets.Comic("reach the other cliff comic", 3, 1.5f);
@@ -108,14 +100,6 @@ public static class SubitizingScene
         return Add<RawImage>(Object(name, parent, active));
     }
 
-    /// <summary>A button that issues an interface command, as the level's Update reads it.</summary>
-    static GameObject CommandButton(string name, GameObject parent, InterfaceCommand command, string sprite)
-    {
-        GameObject button = Image(name, parent, sprite).gameObject;
-        InterfaceCommandsController commands = Add<InterfaceCommandsController>(button, c => c.interfaceCommand = command);
-        Add<Button>(button).onClick.AddListener(commands.OnInterfaceCommandsButtonClick);
-        return button;
-    }
 
     static AudioSource Source(string name, GameObject parent, AudioClip clip, bool loop)
     {

@@ -7,7 +7,6 @@ namespace UnityEngine.Analytics
     public enum ScreenName
     {
         MainMenu,
-        Settings,
         Credits
     }
 

@@ -91,13 +91,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random generator = new System.Random();
-
-        /// <summary>Makes the following draws repeatable.</summary>
-        public static void InitState(int seed)
-        {
-            generator = new System.Random(seed);
-        }
+        static readonly System.Random generator = new System.Random();
 
         public static float value => (float)generator.NextDouble();
 
@@ -111,7 +105,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float deltaTime => Engine.frameStep;
     }
 
     public static class Input

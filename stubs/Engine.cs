@@ -105,7 +105,6 @@ namespace UnityEngine
                         scene.roots.ToList().ForEach(root => root.DestroyTree());
                     }
                     loadedScenes.Clear();
-                    pendingLoads.RemoveAll(other => other.index != load.index && other.operation == null);
                 }
                 var loaded = new LoadedScene { name = buildScenes[load.index].name, buildIndex = load.index };
                 loadedScenes.Add(loaded);

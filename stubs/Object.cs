@@ -129,8 +129,6 @@ namespace UnityEngine
 
         public bool activeInHierarchy => !destroyed && activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-        public bool ActiveSelf => activeSelf;
-
         public void SetActive(bool value)
         {
             if (activeSelf == value || destroyed)

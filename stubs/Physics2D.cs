@@ -50,7 +50,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+        static readonly Vector2 gravity = new Vector2(0f, -9.81f);
 
         static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 

@@ -13,7 +13,7 @@ public class EstimationTests
     [Fact]
     public void StoryShapesFallOneToNineThenTenAndTheWinSavesStarsAndMattWillReturn()
     {
-        var game = StartLevel(false);
+        var game = GameSession.EnterLevel(4, false);
         Assert.Null(game.Line("CurrentScore"));
         Assert.Null(game.Line("LevelPassedPanel"));
         FloatTo(game, 21);
@@ -52,7 +52,7 @@ public class EstimationTests
     [Fact]
     public void BattleShapesGoOnForPointsAndTheBestScoreIsSavedWhenMattDies()
     {
-        var game = StartLevel(true);
+        var game = GameSession.EnterLevel(4, true);
         Assert.Equal("    CurrentScore \"Now   00 pts\"", game.Line("CurrentScore"));
         FloatTo(game, 21);
         Volley(game);
@@ -89,7 +89,7 @@ public class EstimationTests
     [Fact]
     public void RunningOutOfChargesBringsABurstWithARechargeThenAChase()
     {
-        var game = StartLevel(false);
+        var game = GameSession.EnterLevel(4, false);
         int shape = Shape(game);
         Assert.Equal(shape, Count(game, Charge));
         FloatTo(game, 21);
@@ -123,7 +123,7 @@ public class EstimationTests
     [Fact]
     public void AShapeFallingShowsTheWheelCrossedAndGivesItsNumberOfCharges()
     {
-        var game = StartLevel(false);
+        var game = GameSession.EnterLevel(4, false);
         int first = Shape(game);
         Assert.Null(game.Line("ProgressWheel"));
         FloatTo(game, 21);
@@ -141,20 +141,6 @@ public class EstimationTests
         Assert.Null(game.Line("ProgressWheel"));
     }
 
-    static GameSession StartLevel(bool battle)
-    {
-        var game = new GameSession();
-        ApplicationModel.achievementsData.achievements[AchievementsData.LEVEL4_UNLOCKED].achieved = true;
-        game.Click("Start");
-        if (battle)
-        {
-            game.Click("BattleTab");
-        }
-        game.Click("Level4");
-        game.Do("wait 3.5");
-        Assert.Equal("Estimation", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-        return game;
-    }
 
     static float F(string number) => float.Parse(number, CultureInfo.InvariantCulture);
 

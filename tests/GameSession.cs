@@ -36,6 +36,29 @@ public class GameSession
         Host.Start(this.dataPath);
     }
 
+    /// <summary>
+    /// A new run that opens the level from the story or battle panel and plays until its scene
+    /// has run its first frame.
+    /// </summary>
+    public static GameSession EnterLevel(int levelID, bool battle)
+    {
+        var game = new GameSession();
+        ApplicationModel.achievementsData.achievements["level" + levelID + "Unlocked"].achieved = true;
+        game.Click("Start");
+        if (battle)
+        {
+            game.Click("BattleTab");
+        }
+        game.Click("Level" + levelID);
+        game.Do("wait 3");
+        while (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex != levelID + 1)
+        {
+            game.Do("wait 0.02");
+        }
+        game.Do("wait 0.02");
+        return game;
+    }
+
     /// <summary>Plays the commands and returns what the host wrote.</summary>
     public string Do(params string[] commands)
     {

@@ -10,7 +10,7 @@ public class NumberMatchesTests
     [Fact]
     public void StoryWinsMoveTheBorderAndPassTheLevelWithStarsByFacesLeft()
     {
-        var game = StartLevel(false);
+        var game = GameSession.EnterLevel(3, false);
         Assert.Equal("    StoryTimer \"31\"", game.Line("StoryTimer"));
         Assert.Null(game.Line("CurrentScorePanel"));
         Assert.Null(game.Line("BattleTimer"));
@@ -63,7 +63,7 @@ public class NumberMatchesTests
     [Fact]
     public void BattlePairsAndWonRoundsScoreAndLossesSaveTheBest()
     {
-        var game = StartLevel(true);
+        var game = GameSession.EnterLevel(3, true);
         Assert.Null(game.Line("BrightBorder"));
         Assert.Null(game.Line("StoryTimer"));
         Assert.Equal("      CurrentScore \"00\"", game.Line("CurrentScore"));
@@ -100,7 +100,7 @@ public class NumberMatchesTests
     [Fact]
     public void PauseStopsTheTimerResumeGoesOnAndExitReturnsToTheLevelsMenu()
     {
-        var game = StartLevel(false);
+        var game = GameSession.EnterLevel(3, false);
         game.Do("wait 2.1");
         game.Click("Pause");
         Assert.NotNull(game.Line("PausePanel"));
@@ -120,20 +120,6 @@ public class NumberMatchesTests
         Assert.Contains("(button)", game.Line("Level3"));
     }
 
-    static GameSession StartLevel(bool battle)
-    {
-        var game = new GameSession();
-        ApplicationModel.achievementsData.achievements[AchievementsData.LEVEL3_UNLOCKED].achieved = true;
-        game.Click("Start");
-        if (battle)
-        {
-            game.Click("BattleTab");
-        }
-        game.Click("Level3");
-        game.Do("wait 3.5");
-        Assert.Equal("NumberMatches", SceneManager.GetActiveScene().name);
-        return game;
-    }
 
     /// <summary>The numbers that one side's glyphs show, read from their sprite names.</summary>
     static int[] Glyphs(string screen, string side)

@@ -42,24 +42,11 @@ public class PatternsTests
         game.Click("Answer" + Enumerable.Range(1, 4).First(i => (SpriteOf(game.Line("Answer" + i)) == answer) == right));
     }
 
-    static GameSession EnterLevel1(bool battle)
-    {
-        var game = new GameSession();
-        game.Click("Start");
-        if (battle)
-        {
-            game.Click("BattleTab");
-        }
-        game.Click("Level1");
-        game.Do("wait 3.5");
-        Assert.Equal("Patterns", SceneManager.GetActiveScene().name);
-        return game;
-    }
 
     [Fact]
     public void StoryTenRightPicksPassTheLevelWithStarsByMissesAndUnlockLevel2()
     {
-        var game = EnterLevel1(false);
+        var game = GameSession.EnterLevel(1, false);
         Assert.Null(game.Line("Points"));
 
         Pick(game, false);
@@ -88,7 +75,7 @@ public class PatternsTests
     [Fact]
     public void BattleRightPicksRaiseTheBestScoreAndTheFirstMissSavesIt()
     {
-        var game = EnterLevel1(true);
+        var game = GameSession.EnterLevel(1, true);
         Assert.Contains("\"00 pts\"", game.Line("Points"));
         Assert.Null(game.Line("ConfettiWarBar"));
 

@@ -7,19 +7,6 @@ using Xunit;
 public class SubitizingTests
 {
     /// <summary>Opens level 2 from the levels menu, in battle mode or the default story mode.</summary>
-    static GameSession Enter(bool battle)
-    {
-        var game = new GameSession();
-        ApplicationModel.achievementsData.achievements[AchievementsData.LEVEL2_UNLOCKED].achieved = true;
-        game.Click("Start");
-        if (battle)
-        {
-            game.Click("BattleTab");
-        }
-        game.Click("Level2");
-        game.Do("wait 3");
-        return game;
-    }
 
     /// <summary>Plays frame by frame until a new round flashes its circles, and names the lit ones.</summary>
     static List<string> NextRound(GameSession game)
@@ -52,7 +39,7 @@ public class SubitizingTests
     [Fact]
     public void StoryElevenWinsWithALossPassTheLevelWithTwoStarsAndUnlockLevel3()
     {
-        var game = Enter(false);
+        var game = GameSession.EnterLevel(2, false);
         ApplicationModel.levelsStarsRatings[2] = StarsRating.OneStar;
         ApplicationModel.SaveStarsRatingData();
         for (int round = 1; round <= 12; round++)
@@ -86,7 +73,7 @@ public class SubitizingTests
     [Fact]
     public void BattleWinAddsPointsAndALossResetsTheScoreSavesTheBestAndGoesHome()
     {
-        var game = Enter(true);
+        var game = GameSession.EnterLevel(2, true);
         Assert.Null(game.Line("MattLife1"));
         Answer(game, NextRound(game), true);
         game.Do("wait 0.5");
@@ -106,7 +93,7 @@ public class SubitizingTests
     [Fact]
     public void PauseFreezesTheCirclesResumeGoesOnAndExitReturnsToTheLevelsMenu()
     {
-        var game = Enter(false);
+        var game = GameSession.EnterLevel(2, false);
         List<string> lit = NextRound(game);
         game.Click("Pause");
         Assert.NotNull(game.Line("PausePanel"));
