@@ -45,6 +45,7 @@ public class MenuTests
         game.Click("CreditsPage");
         System.Console.SetOut(new StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
         Assert.Contains("open https://example.org/credits", output.ToString());
+        Assert.Contains("screen_visit Credits {from_screen: CreditsPanel}", GameSession.log.ToString());
 
         game.Click("Rotate");
         Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
