@@ -142,10 +142,8 @@ public static class EstimationScene
             p.bestScoreText = Text("BestScore", canvas, "Best 00 pts");
         });
 
-        GameObject gameOverPanel = Image("GameOverPanel", canvas, "Matt adrift in space").gameObject;
-        Text("GameOverText", gameOverPanel, "Game over");
-        GameObject levelPassedPanel = Image("LevelPassedPanel", canvas, "Matt cheering over the broken boss").gameObject;
-        Text("LevelPassedText", levelPassedPanel, "The boss is beaten!");
+        GameObject gameOverPanel = Panel("GameOverPanel", canvas, "Matt adrift in space", "Game over").gameObject;
+        GameObject levelPassedPanel = Panel("LevelPassedPanel", canvas, "Matt cheering over the broken boss", "The boss is beaten!").gameObject;
         StarsRatingComponent stars = StarsRating(levelPassedPanel, 4);
 
         Add<EstimationLevelController>(Object("LevelController"), c =>

@@ -69,10 +69,10 @@ public static class NumberMatchesScene
         controller.videoRawImage = Add<RawImage>(Object("DoorVideo", canvas));
         controller.videoPlayer = Add<VideoPlayer>(Object("DoorVideoPlayer", canvas), v => v.clip = new VideoClip("temple door opening", 3));
 
-        controller.pausedMenuPanel = Panel("PausePanel", canvas, "Paused");
+        controller.pausedMenuPanel = Panel("PausePanel", canvas, "stone panel", "Paused");
         CommandButton("Resume", controller.pausedMenuPanel.gameObject, InterfaceCommand.PlayBackLevel, "resume button");
-        controller.gameOverPanel = Panel("GameOverPanel", canvas, "Game over: Matt is out of faces");
-        controller.levelPassedPanel = Panel("LevelPassedPanel", canvas, "Level passed: the temple door is open!");
+        controller.gameOverPanel = Panel("GameOverPanel", canvas, "stone panel", "Game over: Matt is out of faces");
+        controller.levelPassedPanel = Panel("LevelPassedPanel", canvas, "stone panel", "Level passed: the temple door is open!");
         controller.starsRatingComponent = StarsRating(controller.levelPassedPanel.gameObject, 3, false).gameObject;
         foreach (Image panel in new[] { controller.pausedMenuPanel, controller.gameOverPanel, controller.levelPassedPanel })
         {
@@ -111,13 +111,6 @@ public static class NumberMatchesScene
             buttons[i] = button;
         }
         return buttons;
-    }
-
-    static Image Panel(string name, GameObject canvas, string text)
-    {
-        Image panel = Image(name, canvas, "stone panel", false);
-        Text(name + "Text", panel.gameObject, text);
-        return panel;
     }
 
     static AudioClip[] Clips(string name, int count)

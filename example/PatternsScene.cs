@@ -173,15 +173,4 @@ public static class PatternsScene
         step = Add<DanceStepButtonController>(button.gameObject, s => s.buttonType = type);
         return button;
     }
-
-    /// <summary>A panel, hidden until the level shows it, with its title.</summary>
-    static Image Panel(string name, GameObject parent, string sprite, string title)
-    {
-        Image panel = Image(name, parent, sprite, false);
-        if (title != null)
-        {
-            Text(name.Replace("Panel", "Title"), panel.gameObject, title);
-        }
-        return panel;
-    }
 }

@@ -82,6 +82,17 @@ public static class SceneBuilder
         });
     }
 
+    /// <summary>A panel, hidden until the level shows it, with its text if it has one.</summary>
+    public static Image Panel(string name, GameObject parent, string sprite, string text)
+    {
+        Image panel = Image(name, parent, sprite, false);
+        if (text != null)
+        {
+            Text(name + "Text", panel.gameObject, text);
+        }
+        return panel;
+    }
+
     /// <summary>A prefab: an inactive object kept aside for Instantiate.</summary>
     public static GameObject Prefab(string name)
     {
