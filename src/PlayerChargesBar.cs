@@ -26,7 +26,7 @@ public class PlayerChargesBar : CellsBar
     {
         this.RechargingBar = true;
 
-        while (true)
+        while (filledLevel < cellsAmount)
         {
             if (filledLevel < 0)
             {
@@ -43,6 +43,8 @@ public class PlayerChargesBar : CellsBar
             }
             yield return new WaitForSeconds(1f);
         }
+
+        this.RechargingBar = false;
     }
 
     // EVENTS

@@ -121,6 +121,27 @@ public class EstimationTests
     }
 
     [Fact]
+    public void ARechargeOnABarRefilledForTheSameNumberLetsMattFireOn()
+    {
+        var game = GameSession.EnterLevel(4, true);
+        int shape = Shape(game);
+        FloatTo(game, 21);
+        MissAll(game);
+
+        // While the burst waits, the boss falls and draws the same number: the bar is refilled.
+        Boss boss = EstimationLevelController.instance.bossReference;
+        boss.shapeDefeatedEventHandler(boss, new ShapeDefeatedEventArgs(shape, shape, 10, false));
+        Assert.Equal(shape, Count(game, Charge));
+
+        game.Do("wait 2.5");
+        Assert.Equal(shape, Count(game, Charge));
+        game.Click("Fire");
+        Assert.Equal(shape - 1, Count(game, Charge));
+        game.Do("wait " + (shape + 1));
+        Assert.DoesNotContain("EXCEPTION", GameSession.log.ToString());
+    }
+
+    [Fact]
     public void AShapeFallingShowsTheWheelCrossedAndGivesItsNumberOfCharges()
     {
         var game = GameSession.EnterLevel(4, false);
