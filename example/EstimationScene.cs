@@ -129,9 +129,6 @@ public static class EstimationScene
         }
 
         Button("Fire", canvas, playerFire.Fire, "fire button");
-        InterfaceCommandsController commands = null;
-        Button exit = Button("Exit", canvas, () => commands.SwitchLevel("LevelsMenu"), "exit door");
-        commands = Add<InterfaceCommandsController>(exit.gameObject);
 
         // Battle mode's scores.
         EstimationLevelPointsTracker points = Add<EstimationLevelPointsTracker>(Object("PointsTracker", canvas), p =>
@@ -145,6 +142,11 @@ public static class EstimationScene
         GameObject gameOverPanel = Panel("GameOverPanel", canvas, "Matt adrift in space", "Game over").gameObject;
         GameObject levelPassedPanel = Panel("LevelPassedPanel", canvas, "Matt cheering over the broken boss", "The boss is beaten!").gameObject;
         StarsRatingComponent stars = StarsRating(levelPassedPanel, 4);
+
+        // Exit is drawn over the panels: it is the way back after the game over or the win.
+        InterfaceCommandsController commands = null;
+        Button exit = Button("Exit", canvas, () => commands.SwitchLevel("LevelsMenu"), "exit door");
+        commands = Add<InterfaceCommandsController>(exit.gameObject);
 
         Add<EstimationLevelController>(Object("LevelController"), c =>
         {

@@ -47,7 +47,7 @@ public static class Host
             case "click":
                 string name = string.Join(" ", words.Skip(1));
                 Button button = ActiveObjects().Select(o => o.GetComponent<Button>())
-                    .FirstOrDefault(b => b != null && b.name == name && b.interactable);
+                    .FirstOrDefault(b => b != null && b.name == name && b.interactable && !Covered(b));
                 if (button == null)
                 {
                     output.WriteLine("no active button " + name + " can be pressed");
@@ -87,6 +87,15 @@ public static class Host
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// Whether a shown full-screen panel is drawn after the button, and so takes its presses, as
+    /// the topmost graphic under the pointer does in Unity. A panel's own buttons come after it.
+    /// </summary>
+    static bool Covered(Button button)
+    {
+        return ActiveObjects().SkipWhile(o => o != button.gameObject).Any(o => o.CompareTag(SceneBuilder.FullScreenPanel));
     }
 
     /// <summary>Lists the active objects, one a line, with what a player sees of them.</summary>
@@ -133,7 +142,7 @@ public static class Host
             case Image image:
                 return (image.sprite != null ? " [" + image.sprite.name + "]" : "") + (image.color != Color.white ? " " + image.color : "");
             case Button button:
-                return button.interactable ? " (button)" : " (button, locked)";
+                return !button.interactable ? " (button, locked)" : Covered(button) ? " (button, covered)" : " (button)";
             case Slider slider:
                 return " slider " + slider.value.ToString("0.##", CultureInfo.InvariantCulture);
             case SpriteRenderer spriteRenderer:

@@ -82,10 +82,14 @@ public static class SceneBuilder
         });
     }
 
-    /// <summary>A panel, hidden until the level shows it, with its text if it has one.</summary>
+    /// <summary>The tag of a full-screen panel, which takes the presses meant for what it covers.</summary>
+    public const string FullScreenPanel = "FullScreenPanel";
+
+    /// <summary>A full-screen panel, hidden until the level shows it, with its text if it has one.</summary>
     public static Image Panel(string name, GameObject parent, string sprite, string text)
     {
         Image panel = Image(name, parent, sprite, false);
+        panel.gameObject.tag = FullScreenPanel;
         if (text != null)
         {
             Text(name + "Text", panel.gameObject, text);

@@ -108,8 +108,14 @@ public class NumberMatchesTests
         game.Do("wait 3");
         Assert.Equal(paused, Timer(game, "StoryTimer"));
 
+        // The panel takes the presses meant for the glyphs beneath it.
+        string glyph = game.Line("Left0");
+        Assert.EndsWith("(button, covered)", glyph);
+        Assert.Equal("no active button Left0 can be pressed\n", game.Do("click Left0"));
+
         game.Click("Resume");
         Assert.Null(game.Line("PausePanel"));
+        Assert.Equal(glyph.Replace(", covered", ""), game.Line("Left0"));
         game.Do("wait 2.1");
         Assert.InRange(Timer(game, "StoryTimer"), paused - 3, paused - 2);
 
