@@ -82,8 +82,7 @@ public static class SubitizingScene
 
         // Pausing: the pause button, and the panel it opens.
         CommandButton("Pause", canvas, InterfaceCommand.PauseLevel, "pause button");
-        controller.pausedMenuPanel = Image("PausePanel", canvas, "pause menu", false).gameObject;
-        controller.pausedMenuPanel.tag = FullScreenPanel;
+        controller.pausedMenuPanel = Panel("PausePanel", canvas, "pause menu", null).gameObject;
         CommandButton("Resume", controller.pausedMenuPanel, InterfaceCommand.PlayBackLevel, "resume button");
         CommandButton("Restart", controller.pausedMenuPanel, InterfaceCommand.Restart, "restart button");
         CommandButton("Exit", controller.pausedMenuPanel, InterfaceCommand.ExitLevel, "exit button");
