@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public class ApplicationModel : MonoBehaviour
@@ -165,7 +166,7 @@ public class ApplicationModel : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + GAME_RECORDS_PATH))
         {
             // Binary Serializable
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new SaveDataBinder() };
             FileStream file = File.Open(Application.persistentDataPath + GAME_RECORDS_PATH, FileMode.Open);
 
             // Get the information saved from another data class
@@ -197,6 +198,7 @@ public class ApplicationModel : MonoBehaviour
                 Debug.LogError("Exception while Loading Records Data");
                 Debug.LogException(e);
 
+                file.Close();
                 throw (e);
             }
 
@@ -236,7 +238,7 @@ public class ApplicationModel : MonoBehaviour
     {
         if (File.Exists(Application.persistentDataPath + GAME_STARS_RATINGS_PATH))
         {
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new SaveDataBinder() };
             FileStream file = File.Open(Application.persistentDataPath + GAME_STARS_RATINGS_PATH, FileMode.Open);
 
             StarsRatingData data = null;
@@ -264,6 +266,7 @@ public class ApplicationModel : MonoBehaviour
                 Debug.LogError("Exception while Stars Ratings Data");
                 Debug.LogException(e);
 
+                file.Close();
                 throw (e);
             }
 
@@ -308,7 +311,7 @@ public class ApplicationModel : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + selectedPath))
         {
             // Start Deserializable
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter { Binder = new SaveDataBinder() };
             FileStream file = File.Open(Application.persistentDataPath + selectedPath, FileMode.Open);
 
             // Get the information saved from another data class
@@ -350,6 +353,7 @@ public class ApplicationModel : MonoBehaviour
             {
                 Debug.LogError($"Fatal Exception while loading {typeof(TData)}");
                 Debug.LogException(e);
+                file.Close();
                 throw (e);
             }
 
@@ -413,4 +417,40 @@ class StarsRatingData
     *      } 
     *  ]*/
     public Dictionary<int, StarsRating> levelsStarsRatings = new Dictionary<int, StarsRating>();
+}
+
+/// <summary>
+/// Lets the save files build only the types that the game writes to them; any other type ends
+/// the load as a broken file. Assembly names are left out of the match, as the formatter writes
+/// the collections under their older assembly's name.
+/// </summary>
+class SaveDataBinder : SerializationBinder
+{
+    static readonly Type[] savedTypes =
+    {
+        typeof(RecordsData), typeof(StarsRatingData), typeof(AchievementsData), typeof(Achievement), typeof(StarsRating),
+        typeof(Dictionary<int, int>), typeof(KeyValuePair<int, int>), EqualityComparer<int>.Default.GetType(),
+        typeof(Dictionary<int, StarsRating>), typeof(KeyValuePair<int, StarsRating>),
+        typeof(Dictionary<string, Achievement>), typeof(KeyValuePair<string, Achievement>),
+        // The string keys' comparer is saved as the generic one that the int keys use.
+        EqualityComparer<int>.Default.GetType().GetGenericTypeDefinition().MakeGenericType(typeof(string))
+    };
+
+    public override Type BindToType(string assemblyName, string typeName)
+    {
+        foreach (Type savedType in savedTypes)
+        {
+            if (WithoutAssemblies(savedType.FullName) == WithoutAssemblies(typeName))
+            {
+                return savedType;
+            }
+        }
+
+        throw new SerializationException("The file holds a type that the game doesn't save: " + typeName);
+    }
+
+    static string WithoutAssemblies(string typeName)
+    {
+        return Regex.Replace(typeName, @", [^\]]*", "");
+    }
 }

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -127,5 +129,25 @@ public class MenuTests
         Assert.Contains("(button, locked)", game.Line("Level2"));
         Assert.False(File.Exists(Path.Combine(dataPath, "MT_gameRecords.dat")));
         Assert.Equal(0, ApplicationModel.levelsBestScores[1]);
+    }
+
+    [Fact]
+    public void ASaveFileHoldingATypeTheGameDoesNotSaveIsReplacedByFreshData()
+    {
+        string dataPath = new GameSession().dataPath;
+        string[] files = { "MT_gameAchievements.dat", "MT_gameRecords.dat", "MT_gameStarsRatings.dat" };
+        foreach (string file in files)
+        {
+            using (FileStream stream = File.Create(Path.Combine(dataPath, file)))
+            {
+                new BinaryFormatter().Serialize(stream, new List<int> { 1, 2 });
+            }
+        }
+
+        var game = new GameSession(dataPath);
+        game.Click("Start");
+        Assert.Contains("(button, locked)", game.Line("Level2"));
+        Assert.Equal("        Stars [0 stars]", game.Line("Stars"));
+        Assert.DoesNotContain(files, file => File.Exists(Path.Combine(dataPath, file)));
     }
 }
