@@ -60,8 +60,8 @@ public class DanceController : MonoBehaviour
         // Codigo para executar apenas se o ultimo passo da countdown for coberto
         if (!dance && nextAction == NextAction.AllowToLaunchRound)
         {
-            // Once the first play has been seen, the countdown ends on the first frame the video
-            // stops playing.
+            // Once this play has been seen, the countdown ends on the first frame the video stops
+            // playing.
             if (videoPlayerReference.isPlaying && !firstTimePlayingVideo)  // Esta é a condição de saida (impressao digital)
                 return;
 
@@ -94,6 +94,7 @@ public class DanceController : MonoBehaviour
             Debug.Log("Resuming countdown");
             // Restarts the paused video, then goes back to waiting for it to end.
             videoPlayerReference.Play();
+            firstTimePlayingVideo = true;
             nextAction = NextAction.AllowToLaunchRound;
             return;
         }
@@ -282,6 +283,7 @@ public class DanceController : MonoBehaviour
     public void ForceStartWithVideoPlayer()
     {
         videoPlayerReference.Play();
+        firstTimePlayingVideo = true;
         danceStep.gameObject.SetActive(false);
         videoClipRawImage.gameObject.SetActive(true);
         currentState = DanceState.PlayingCountdown;

@@ -198,11 +198,17 @@ public class EnemyAttack : MonoBehaviour
             yield return new WaitForSeconds(2f);
         }
 
-        float timeToFire = GetComponent<BulletFireScript>().TimeToFire;
-        GetComponent<BulletFireScript>().InvokeRepeating("Fire", timeToFire, timeToFire);
+        // A chase that began during the burst hands firing back when it ends, and one that has
+        // already ended restarted it, so firing is restarted once and only outside a chase.
+        if (!chaseAttacking)
+        {
+            float timeToFire = GetComponent<BulletFireScript>().TimeToFire;
+            GetComponent<BulletFireScript>().CancelInvoke("Fire");
+            GetComponent<BulletFireScript>().InvokeRepeating("Fire", timeToFire, timeToFire);
 
 
-        chaseAttacking = false;
+            chaseAttacking = false;
+        }
     }
 
     private void PlayerChargesBar_OnRanOutOfCharges(object sender, EventArgs e)

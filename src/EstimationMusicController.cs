@@ -26,7 +26,7 @@ public class EstimationMusicController : MusicManager
         }
         else
         { 
-            Destroy(instance);
+            Destroy(this);
         }
     }
 

@@ -13,10 +13,14 @@ public class ParentsPortalTab : MonoBehaviour {
     public Color normalColor;
     public Color selectedColor;
 
-    public void Start()
+    // Subscribes each time the parents' area opens, as OnDisable unsubscribes when it closes.
+    void OnEnable()
     {
         ParentsPortalController.ParentPortalPanelSwitched += OnPanelSwitched;
+    }
 
+    public void Start()
+    {
         // The main tab opens its panel at start. Every other tab hides its own panel.
         if (mainPanel)
         {

@@ -37,6 +37,7 @@ public class PointsCounterController : PointsTracker
     {
         lastTimeTracked = Time.time;
         standardFontSize = txproText_bestScoreText.fontSize;
+        bigFontSize = (int)(standardFontSize * 2);
         standardPosition = new Vector3(txproText_bestScoreText.rectTransform.position.x, txproText_bestScoreText.rectTransform.position.y);
     }
     protected override void Update()
@@ -87,7 +88,7 @@ public class PointsCounterController : PointsTracker
     } //ResetPointsFontSize()
     public void IncreaseFontSize()
     {
-        // bigFontSize is never assigned here, so it keeps its default unless set elsewhere.
+        // Twice the standard size, taken in Awake.
         txproText_bestScoreText.fontSize = bigFontSize;
     }//IncreaseFontSize()
 }

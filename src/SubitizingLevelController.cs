@@ -362,7 +362,7 @@ public class SubitizingLevelController : MonoBehaviour
                 mattLives--;
 
                 if(mattLives > 0)
-                {  countdownTimer = 0f;
+                {  countdownTimer = Time.time;
                    hologramRawImage.gameObject.SetActive(true);
                    if(streamingStarted != null)
                    { streamingStarted(this, null); }

@@ -121,6 +121,34 @@ public class EstimationTests
     }
 
     [Fact]
+    public void EmptyingTheRechargedBarDuringABurstBringsAChaseThatTheBurstsEndLeavesAlone()
+    {
+        // Emptied late in the burst, the chase still runs when the burst ends; emptied early, it
+        // is over before then. Either way the boss goes home and fires at its one rate.
+        foreach (float emptiedAgainAfter in new[] { 7.5f, 2.5f })
+        {
+            var game = GameSession.EnterLevel(4, false);
+            FloatTo(game, 21);
+            MissAll(game);
+            Boss boss = EstimationLevelController.instance.bossReference;
+            EnemyAttack attack = boss.GetComponent<EnemyAttack>();
+            game.Do("wait " + emptiedAgainAfter.ToString(CultureInfo.InvariantCulture));
+            attack.PlayerChargesBar.ranOutOfChargesEventHandler(attack.PlayerChargesBar, null);
+
+            game.Do("wait " + (11.5f - emptiedAgainAfter).ToString(CultureInfo.InvariantCulture));
+            Assert.Equal(emptiedAgainAfter > 6f, attack.chaseAttacking);
+            game.Do("wait 4");
+            Assert.False(attack.chaseAttacking);
+            Assert.Equal(70f, At(game, "Boss")[0]);
+
+            int shots = 0;
+            boss.GetComponent<BulletFireScript>().bulletFiredEventHandler += (sender, e) => shots++;
+            game.Do("wait 6");
+            Assert.InRange(shots, 3, 5);
+        }
+    }
+
+    [Fact]
     public void ARechargeOnABarRefilledForTheSameNumberLetsMattFireOn()
     {
         var game = GameSession.EnterLevel(4, true);

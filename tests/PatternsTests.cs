@@ -62,6 +62,9 @@ public class PatternsTests
         Assert.NotNull(game.Line("LevelPassedPanel"));
         Assert.Equal("2 stars", SpriteOf(game.Line("Stars")));
         Assert.StartsWith("dance floor colour explosion", SpriteOf(game.Line("DanceFloor")));
+        PointsCounterController points = SceneManager.GetActiveScene().GetRootGameObjects()
+            .Select(o => o.GetComponentInChildren<PointsCounterController>(true)).First(p => p != null);
+        Assert.Equal(72f, points.txproText_bestScoreText.fontSize);
 
         game.Click("Exit");
         Assert.Equal("2 stars", SpriteOf(game.Line("Stars")));
