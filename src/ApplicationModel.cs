@@ -438,9 +438,10 @@ class SaveDataBinder : SerializationBinder
 
     public override Type BindToType(string assemblyName, string typeName)
     {
+        string name = WithoutAssemblies(typeName);
         foreach (Type savedType in savedTypes)
         {
-            if (WithoutAssemblies(savedType.FullName) == WithoutAssemblies(typeName))
+            if (WithoutAssemblies(savedType.FullName) == name)
             {
                 return savedType;
             }

@@ -205,9 +205,6 @@ public class EnemyAttack : MonoBehaviour
             float timeToFire = GetComponent<BulletFireScript>().TimeToFire;
             GetComponent<BulletFireScript>().CancelInvoke("Fire");
             GetComponent<BulletFireScript>().InvokeRepeating("Fire", timeToFire, timeToFire);
-
-
-            chaseAttacking = false;
         }
     }
 
