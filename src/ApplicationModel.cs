@@ -67,7 +67,7 @@ public class ApplicationModel : MonoBehaviour
     {
         if (!dataHasBeenLoaded) {
             Debug.LogError("Data had not been loaded yet.");
-            LoadSerialazableData();
+            LoadSerializableData();
             Debug.Log("Loaded serialazable data");
         }
 
@@ -93,7 +93,7 @@ public class ApplicationModel : MonoBehaviour
         if (!dataHasBeenLoaded)
         {
             Debug.LogError("Data had not been loaded yet.");
-            LoadSerialazableData();
+            LoadSerializableData();
             Debug.Log("Loaded serialazable data");
         }
 
@@ -118,7 +118,7 @@ public class ApplicationModel : MonoBehaviour
         if (!dataHasBeenLoaded)
         {
             Debug.LogError("Data had not been loaded yet.");
-            LoadSerialazableData();
+            LoadSerializableData();
             Debug.Log("Loaded serialazable data");
         }
 
@@ -143,7 +143,7 @@ public class ApplicationModel : MonoBehaviour
         file.Close();
     }
 
-    public static void LoadSerialazableData()
+    public static void LoadSerializableData()
     {
         if (!dataHasBeenLoaded)
         {
@@ -391,7 +391,7 @@ public class ApplicationModel : MonoBehaviour
     public static void LoadAllPersistedData(List<LevelProfile> levelProfilesList)
     {
         LoadLevelProfiles(levelProfilesList);
-        LoadSerialazableData();
+        LoadSerializableData();
     }
 }
 

@@ -55,7 +55,7 @@ public class Boss : MonoBehaviour
     /// </summary>
     private List<int> availableShapes;
 
-    private Rigidbody2D rb2Dcomponent;
+    private Rigidbody2D rb2dComponent;
     private BoxCollider2D topBorder;
     private BoxCollider2D bottomBorder;
     private EnemyAttack enemyAttackComponent;
@@ -116,7 +116,7 @@ public class Boss : MonoBehaviour
     /// - Assign starting number shape.
     /// - Reset the player charges with the given number of charges.
     /// - Configure the starting colour of the Progress Wheel.
-    /// - Assign attribute `rbComponent`.
+    /// - Assign attribute `rb2dComponent`.
     /// </summary>
     private void Start()
     {
@@ -128,7 +128,7 @@ public class Boss : MonoBehaviour
         EstimationLevelController.instance.playerReference.GetComponent<BulletFireScript>().ResetPlayerCharges(CurrentNumberShape);
         EstimationLevelController.instance.progressWheel.SetActiveColor(CurrentNumberShape);
 
-        rb2Dcomponent = GetComponent<Rigidbody2D>();
+        rb2dComponent = GetComponent<Rigidbody2D>();
         enemyAttackComponent = GetComponent<EnemyAttack>();
 
         // Assigns top and bottom "floating border" attributes; the difference is
@@ -170,7 +170,7 @@ public class Boss : MonoBehaviour
         }
 
         // Return boss back to the center if something in the algorithm went wrong.
-        if (rb2Dcomponent.velocity.magnitude < 0.5f)
+        if (rb2dComponent.velocity.magnitude < 0.5f)
         {
             GetComponent<ConstantForce2D>().force = new Vector2(0, 0);
             // Pushes a stalled boss toward y = 0: at y = -3 the force becomes
@@ -180,7 +180,7 @@ public class Boss : MonoBehaviour
         }
 
         // Accelerate constantly, but not always.
-        if (UnityEngine.Random.value < 0.7 || Mathf.Abs(rb2Dcomponent.position.y) < 1f)
+        if (UnityEngine.Random.value < 0.7 || Mathf.Abs(rb2dComponent.position.y) < 1f)
         {
             // Accelerate() only acts within 0.05 of the centre line, so this mostly picks a new
             // random push as the boss crosses it. When it acts, it overrides the push set above.
@@ -211,7 +211,7 @@ public class Boss : MonoBehaviour
             }
             // Accelerated dowsntairs and bottom trigger activated,
             // so we brake.
-            else if (other.offset.y < 0 && rb2Dcomponent.velocity.y < 0)
+            else if (other.offset.y < 0 && rb2dComponent.velocity.y < 0)
             {
                 Break();
             }
@@ -225,7 +225,7 @@ public class Boss : MonoBehaviour
             }
             // Inverse case for the bottom limit,
             // apply smaller acceleration and turn off.
-            else if (other.offset.y < 0 && rb2Dcomponent.velocity.y > 0)
+            else if (other.offset.y < 0 && rb2dComponent.velocity.y > 0)
             {
                 StartCoroutine(BreakAndForceStop(InnerBreakDistance));
             }
@@ -242,7 +242,7 @@ public class Boss : MonoBehaviour
         // From v² = 2ad: with vy = 10 and breakDistance = 10 the force is -100 / 20 = -5, and with
         // vy = -10 it is +5, always opposing the motion. The value is applied as a force, so the
         // actual deceleration is divided by the body's mass.
-        Vector2 speedVector = rb2Dcomponent.velocity;
+        Vector2 speedVector = rb2dComponent.velocity;
 
         // Either the breakDistance is positive or negative,
         // so that the denominator is always negative.
@@ -271,7 +271,7 @@ public class Boss : MonoBehaviour
     public void Break(float breakDistance)
     {
         // Same formula using the given distance, which shadows the breakDistance field.
-        Vector2 speedVector = rb2Dcomponent.velocity;
+        Vector2 speedVector = rb2dComponent.velocity;
 
         // Either the breakDistance is positive or negative,
         // so that the denominator is always negative.
@@ -303,7 +303,7 @@ public class Boss : MonoBehaviour
         Break(breakDistance);
         // Polls every frame. Only the force is cleared afterwards, and the coroutine keeps waiting
         // as long as the speed stays above 0.1.
-        while (rb2Dcomponent.velocity.magnitude > 0.1f)
+        while (rb2dComponent.velocity.magnitude > 0.1f)
         {
             yield return null;
         }
@@ -341,7 +341,7 @@ public class Boss : MonoBehaviour
     {
         // Only re-aims near the centre line, so a push set elsewhere is kept until the boss
         // crosses y = 0 again. Uses a fixed 50, not randomAccelerationMagnitude.
-        if (Mathf.Abs(rb2Dcomponent.position.y) >= 0.05f)
+        if (Mathf.Abs(rb2dComponent.position.y) >= 0.05f)
         {
             return;
         }

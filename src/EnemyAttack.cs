@@ -7,7 +7,7 @@ public class EnemyAttack : MonoBehaviour
 {
     public GameObject player;
     private PlayerHealth playerHealth;
-    private EnemyHealth enemyHelath;
+    private EnemyHealth enemyHealth;
 
     public bool chaseAttacking;
     private bool triggerAttack;
@@ -62,7 +62,7 @@ public class EnemyAttack : MonoBehaviour
     private void Awake()
     {
         playerHealth = player.GetComponent<PlayerHealth>();
-        enemyHelath = player.GetComponent<EnemyHealth>();
+        enemyHealth = player.GetComponent<EnemyHealth>();
     }
 
     private void Start()
@@ -101,11 +101,11 @@ public class EnemyAttack : MonoBehaviour
             float deltaY = EstimationLevelController.instance.playerReference.transform.position.y - transform.position.y;
             float h = Mathf.Sqrt(Mathf.Pow(deltaX, 2) + Mathf.Pow(deltaY, 2));
             float unitDeltaX = deltaX / h;
-            float unityDeltaY = deltaY / h;
+            float unitDeltaY = deltaY / h;
 
             // Moves ChaseSpeed units per physics step toward the player. Translate defaults to
             // self space, so these world-space deltas assume an unrotated boss.
-            transform.Translate(new Vector3(unitDeltaX, unityDeltaY) * ChaseSpeed);
+            transform.Translate(new Vector3(unitDeltaX, unitDeltaY) * ChaseSpeed);
 
             yield return new WaitForFixedUpdate();
         }
@@ -132,7 +132,7 @@ public class EnemyAttack : MonoBehaviour
 
             float h = Mathf.Sqrt(Mathf.Pow(deltaX, 2) + Mathf.Pow(deltaY, 2));
             float unitDeltaX = deltaX / h;
-            float unityDeltaY = deltaY / h;
+            float unitDeltaY = deltaY / h;
 
             // Within 2 units on both axes, the remaining offset is applied in one step. This lands
             // on the target so the Approximately checks can succeed.
@@ -142,7 +142,7 @@ public class EnemyAttack : MonoBehaviour
             }
             else
             {
-                transform.Translate(new Vector3(unitDeltaX, unityDeltaY) * ChaseSpeed);
+                transform.Translate(new Vector3(unitDeltaX, unitDeltaY) * ChaseSpeed);
             }
 
             if (Mathf.Approximately(transform.position.x, position.x))

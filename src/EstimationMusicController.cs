@@ -13,7 +13,7 @@ public class EstimationMusicController : MusicManager
     // Damage Sounds
     public AudioClip[] damageSounds;
 
-    private bool playerIsBeindDamaged = false;
+    private bool playerIsBeingDamaged = false;
     private float playerDamagedTimer = -1;
 
     protected override void Awake()
@@ -33,16 +33,16 @@ public class EstimationMusicController : MusicManager
     public void EstimationMusicController_OnPlayerDamaged_PlayerHealth(object sender, System.EventArgs e)
     {
         Debug.Log("Playing damage sound");
-        if (!playerIsBeindDamaged)
+        if (!playerIsBeingDamaged)
         {
             Debug.Log("Playing coroutine");
-            playerIsBeindDamaged = true;
+            playerIsBeingDamaged = true;
             playerDamagedTimer = Time.time;
             effectsSource.PlayOneShot(damageSounds[0]);
         }
         else if (Time.time - playerDamagedTimer > damageSounds[0].length - (damageSounds[0].length * 0.1f))
         {
-            playerIsBeindDamaged = false;
+            playerIsBeingDamaged = false;
             playerDamagedTimer = -1;
         }
     }

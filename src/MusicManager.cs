@@ -10,7 +10,7 @@ public class MusicManager : MonoBehaviour {
 	/// <summary>
 	/// Length of one beat in seconds.
 	/// </summary>
-	float m_QuaterNote;
+	float m_QuarterNote;
 
 	public float bpm = 117f;
 	protected float TransitionIn { get; private set; }
@@ -26,9 +26,9 @@ public class MusicManager : MonoBehaviour {
 	protected virtual void Start () {
 		// At the default 117 bpm a beat is 60 / 117 ≈ 0.513 s, so TransitionIn ≈ 0.513 s and
 		// TransitionOut = 32 beats ≈ 16.4 s.
-		m_QuaterNote = 60 / bpm;
-		TransitionIn = m_QuaterNote;
-		TransitionOut = m_QuaterNote * 32;
+		m_QuarterNote = 60 / bpm;
+		TransitionIn = m_QuarterNote;
+		TransitionOut = m_QuarterNote * 32;
 
 		backgroundMusicSource.Play ();
 	}

@@ -252,10 +252,10 @@ public class PatternsLevelController : MonoBehaviour
         Stack<Sprite> patternWrongAnswersStack = ChooseWrongAnswersSpritesRandomly();
         // The right sprite goes on one random button; all other buttons take wrong sprites from
         // the stack.
-        int randomSelectignButtonID = Random.Range(0, ANSWER_OPTIONS_BUTTONS.Length);
+        int randomSelectedButtonID = Random.Range(0, ANSWER_OPTIONS_BUTTONS.Length);
         for (int i = 0; i < ANSWER_OPTIONS_BUTTONS.Length; i++)
         {
-            if (i == randomSelectignButtonID)
+            if (i == randomSelectedButtonID)
                 ANSWER_OPTIONS_BUTTONS[i].image.sprite = patternAnswerSprite;
             else
                 ANSWER_OPTIONS_BUTTONS[i].image.sprite = patternWrongAnswersStack.Pop();

@@ -182,7 +182,7 @@ public class SubitizingLevelController : MonoBehaviour
         // every frame.
         if(Time.time > timer + timeConstrain && cleanCircles)
         {
-            ClearnCircleRandomSelectionDisplay();
+            ClearCircleRandomSelectionDisplay();
             cleanCircles = !cleanCircles;
             evaluatingUser = true;
         }
@@ -246,7 +246,7 @@ public class SubitizingLevelController : MonoBehaviour
     /// <summary>
     /// Resets every button to off and clickable, which also clears the player's previous marks.
     /// </summary>
-    void ClearnCircleRandomSelectionDisplay()
+    void ClearCircleRandomSelectionDisplay()
     {
         for (int i = 0; i < buttonTxtDisplayList.Length; i++)
         {
@@ -447,7 +447,7 @@ public class SubitizingLevelController : MonoBehaviour
 
         opacityPanel.SetActive(false);
 
-        ClearnCircleRandomSelectionDisplay();
+        ClearCircleRandomSelectionDisplay();
 
         happyRobotImage.SetActive(false);
         sadMattBattleMode.SetActive(false);
