@@ -8,7 +8,7 @@ public class BulletInactivationScript : MonoBehaviour
     void OnEnable()
     {
         // Returns the bullet to the pool 5 seconds after activation.
-        Invoke("Inactive", 5*1f);
+        Invoke("Inactive", 5f);
     }
 
     public void Inactive()

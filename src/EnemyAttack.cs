@@ -125,10 +125,6 @@ public class EnemyAttack : MonoBehaviour
             Vector2 position = new Vector2(70f, 0f);
             float deltaX = position.x - transform.position.x;
             float deltaY = position.y - transform.position.y;
-            
-            Vector3 distanceVector = position - (Vector2)transform.position;
-            deltaX = distanceVector.x;
-            deltaY = distanceVector.y;
 
             float h = Mathf.Sqrt(Mathf.Pow(deltaX, 2) + Mathf.Pow(deltaY, 2));
             float unitDeltaX = deltaX / h;

@@ -15,11 +15,9 @@ public class FloatingObject : MonoBehaviour
 
     void FixedUpdate()
     {
-        float yMovement = 0f;
-
         // The axis value lies in -1..1, so the force applied each physics step is at most
         // forceMagnitud.
-        yMovement = Input.GetAxis("Vertical");
+        float yMovement = Input.GetAxis("Vertical");
 
         Vector2 upMovement = new Vector2(0, yMovement) * forceMagnitud;
         rb2dComponent.AddForce(upMovement);

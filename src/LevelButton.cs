@@ -21,10 +21,10 @@ public class LevelButton : MonoBehaviour {
     {
         get
         {
-            if (levelProfile.levelID == 1) { return "level1Unlocked"; }
-            if (levelProfile.levelID == 2) { return "level2Unlocked"; }
-            if (levelProfile.levelID == 3) { return "level3Unlocked"; }
-            if (levelProfile.levelID == 4) { return "level4Unlocked"; }
+            if (levelProfile.levelID == 1) { return AchievementsData.LEVEL1_UNLOCKED; }
+            if (levelProfile.levelID == 2) { return AchievementsData.LEVEL2_UNLOCKED; }
+            if (levelProfile.levelID == 3) { return AchievementsData.LEVEL3_UNLOCKED; }
+            if (levelProfile.levelID == 4) { return AchievementsData.LEVEL4_UNLOCKED; }
 
             return null;
 

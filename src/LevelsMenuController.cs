@@ -82,7 +82,7 @@ public class LevelsMenuController : MonoBehaviour {
 
         // The label under this button only shows once the "mattWillReturnUnlocked" achievement is
         // achieved.
-        if (!ApplicationModel.achievementsData.achievements["mattWillReturnUnlocked"].achieved)
+        if (!ApplicationModel.achievementsData.achievements[AchievementsData.MATT_WILL_RETURN_UNLOCKED].achieved)
         {
             mattWillReturnButton.GetComponentInChildren<Text>().gameObject.SetActive(false);
         }

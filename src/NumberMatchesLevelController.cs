@@ -149,8 +149,8 @@ public class NumberMatchesLevelController : MonoBehaviour
         levelIsPassed = false;
 
         startTime = Time.time;
-        // Matches timeAllowed's starting value so the first round lasts as long as a reset round.
-        time = 31;
+        // The first round lasts as long as a reset round.
+        time = timeAllowed;
 
         currentScore = 0;
         bonusScore = 0;
@@ -673,11 +673,11 @@ public class NumberMatchesLevelController : MonoBehaviour
                  3, // ID of the level (NumberMatches)
                 ApplicationModel.PlayingMode,
                 (int)ApplicationModel.levelsStarsRatings[3],
-                (int)mattLives / 3,
+                mattLives / 3,
                 Time.time);
 
         // The rating is saved only when it improves; otherwise the earlier rating is put back.
-        if ((int)ApplicationModel.levelsStarsRatings[3] > (int)previousStarsRating)
+        if (ApplicationModel.levelsStarsRatings[3] > previousStarsRating)
         {
             ApplicationModel.SaveStarsRatingData();
         }
@@ -689,7 +689,7 @@ public class NumberMatchesLevelController : MonoBehaviour
 
         starsRatingComponent.gameObject.SetActive(true);
         // Unlock achievement
-        ApplicationModel.achievementsData.achievements["level4Unlocked"].achieved = true;
+        ApplicationModel.achievementsData.achievements[AchievementsData.LEVEL4_UNLOCKED].achieved = true;
         ApplicationModel.SaveData(ApplicationModel.achievementsData);
     }
     #endregion

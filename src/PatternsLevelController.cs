@@ -210,7 +210,7 @@ public class PatternsLevelController : MonoBehaviour
                 else //The level has been won, but without improving on the stars
                     ApplicationModel.levelsStarsRatings[1] = previousStarsRating;
 
-                ApplicationModel.achievementsData.achievements["level2Unlocked"].achieved = true;
+                ApplicationModel.achievementsData.achievements[AchievementsData.LEVEL2_UNLOCKED].achieved = true;
                 ApplicationModel.SaveData<AchievementsData>(ApplicationModel.achievementsData);
 
                 pointsCounterController.IncreaseFontSize();
@@ -348,8 +348,7 @@ public class PatternsLevelController : MonoBehaviour
 
     int ChooseRandomPattern()
     {
-        int randomPatternIndex = Random.Range(0, dancePatternsList.Length);
-        return randomPatternIndex;
+        return Random.Range(0, dancePatternsList.Length);
     }
     Stack<Sprite> ChooseWrongAnswersSpritesRandomly()
     {
@@ -368,8 +367,7 @@ public class PatternsLevelController : MonoBehaviour
     }
     Sprite RetrieveRightAnswerSprite()
     {
-        Sprite rightAnswerSprite = dancePatternsList[currentPattern].GetPatternRightAnswerSprite();
-        return rightAnswerSprite;
+        return dancePatternsList[currentPattern].GetPatternRightAnswerSprite();
     }
     bool VerifyAnswer(int usersAnswerID)
     {
@@ -380,8 +378,7 @@ public class PatternsLevelController : MonoBehaviour
     }
     SOPattern GetSOPattern()
     {
-        SOPattern patternData = pattern_GObject.GetComponent<SOPattern>();
-        return patternData;
+        return pattern_GObject.GetComponent<SOPattern>();
     }
     public PatternData GetCurrentPatternData()
     {

@@ -426,7 +426,7 @@ public class SubitizingLevelController : MonoBehaviour
             }
 
             starsRatingComponent.gameObject.SetActive(true);
-            ApplicationModel.achievementsData.achievements["level3Unlocked"].achieved = true;
+            ApplicationModel.achievementsData.achievements[AchievementsData.LEVEL3_UNLOCKED].achieved = true;
             ApplicationModel.SaveData<AchievementsData>(ApplicationModel.achievementsData);
         }
     }
@@ -489,8 +489,7 @@ public class SubitizingLevelController : MonoBehaviour
     {
         char[] chars = stringToSort.ToCharArray();
         Array.Sort(chars);
-        stringToSort = new string(chars);
-        return stringToSort;
+        return new string(chars);
     }
 
     public void QuitApplication() 

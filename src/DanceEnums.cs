@@ -1,8 +1,3 @@
-using System.Security.Cryptography;
-using UnityEngine;
-using Random = UnityEngine.Random;
-using Vector3 = UnityEngine.Vector3;
-
 //Enum, that determines, in what part of round the level is right now
 public enum DanceState
 {
